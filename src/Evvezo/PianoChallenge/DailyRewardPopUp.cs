@@ -1,8 +1,5 @@
 using UnityEngine;
-using Feature;
-using Feature.SuitSheckPopup;
-using Template;
-using TMPro;
+using Evvezo.Utils;
 
 namespace Evvezo.PianoChallenge
 {

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class AchievementDataModel
+{
+    public string id;
+    public string tag;
+}

@@ -1,0 +1,4 @@
+public static class EnumDefinition
+{
+    public const int PLAYMODE_NORMAL = 0;
+}

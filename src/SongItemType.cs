@@ -1,0 +1,6 @@
+public enum SongItemType
+{
+    Normal,
+    Hot,
+    New
+}
