@@ -300,10 +300,11 @@ public class DailyRewardManager
 
     void LoadDiscountSongToday()
     {
-        // When notifications are off, nothing is loaded and discountSongToday stays null.
+        // When notifications are off, nothing is loaded and discountSongToday is null.
         shouldShowDiscount = PlayerPrefs.GetInt(SHOULD_NOT_SHOW_DISCOUNT) == 0;
         if (!shouldShowDiscount)
         {
+            discountSongToday = null;
             Development.Log("[Daily discount] No notification for daily discount");
             return;
         }
