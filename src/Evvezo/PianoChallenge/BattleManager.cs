@@ -82,6 +82,7 @@ namespace Evvezo.PianoChallenge
                 // increments the counters instead of taking the new-day branch.
                 lastBattleDate = DateTime.Today;
                 lastDailyBattles = 0;
+                lastDailyFriendBattles = 0;
                 dailyBattleRewardClaimed = false;
             }
             else
