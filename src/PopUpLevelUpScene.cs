@@ -31,12 +31,12 @@ public class PopUpLevelUpScene : SSController {
         LevelUpProgress.Instance.OnLevelUp(levelUps[0]);
         SongDataModel premiumSong = SongManager.Instance.OnLevelUp(levelUps[0]);
         SetSongListUnlock(levelUps[0], premiumSong);
+        // The label shows levelUps[0], whose reward is shown above.
+        int level = levelUps[0];
+        lblLevel.text = level.ToString();
         // Drops the shown level so the list passed on at collect holds only the rest. For example,
         // [5, 6] shows 5 and passes [6].
         levelUps.RemoveAt(0);
-        // The label uses the profile level, not levelUps[0], whose reward is shown above.
-        int level = ProfileHelper.Instance.GetUserLevel();
-        lblLevel.text = level.ToString();
         onsetFinish = true;
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Evvezo.PianoChallenge;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,11 @@ public class BattleTests : GameTest
         Assert.Equal(6, Battle.TodayBattles);
         Assert.True(Battle.DailyRewardClaimed);
         Assert.Equal(1, Count(Log, "[Analytics] LogDailyBattleCount 5"));
+
+        typeof(BattleManager).GetField("lastBattleDate", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Battle, DateTime.Today.AddDays(-1));
+        Battle.OnBattlePlayed();
+        Battle.Reload();
+        Assert.False(Battle.DailyRewardClaimed);
     }
 
     [Fact]

@@ -24,6 +24,10 @@ public class DailyRewardTests : GameTest
         DailyRewardManager.Instance.CheckToday();
         Assert.Equal(10, ProfileHelper.Instance.CurrentDiamond);
         Assert.Equal(ProjectConstants.Scenes.HomeUI, Top.scene);
+
+        GameManager.Instance.GameConfigs.dailyrewardDiamonds = null;
+        DailyRewardManager.Instance.Reload();
+        Assert.False(DailyRewardManager.Instance.Claimable);
     }
 
     [Fact]

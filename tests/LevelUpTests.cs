@@ -19,7 +19,7 @@ public class LevelUpTests : GameTest
         Assert.Contains("[Audio] audioSource plays levelUpSound", Log);
         Assert.Contains("lblRuby: +5", Log);
         Assert.Equal(5, ProfileHelper.Instance.CurrentDiamond);
-        Assert.Contains("lblLevel: 3", Log);
+        Assert.Contains("lblLevel: 2", Log);
         Assert.True(Field<UILabel>(popup, "lblLevelUnlock").gameObject.activeSelf);
         Assert.Equal(3, Field<Transform>(popup, "grid").childCount);
         Assert.Contains("lblName: Moonlight Sonata\nlblPlayCount: 3", Log);

@@ -128,7 +128,7 @@ namespace Evvezo.PianoChallenge
         public void ClaimDailyReward()
         {
             // Granted at most once per day. The claimed flag is cleared when a new day is detected
-            // on load.
+            // on load or by the first battle of a new day.
             if (DailyRewardClaimable && !DailyRewardClaimed)
             {
                 SingletonMono<ProfileHelper>.Instance.CurrentDiamond += SingletonMono<GameManager>.Instance.GameConfigs.dailyBattleRewardAmount;
@@ -159,12 +159,14 @@ namespace Evvezo.PianoChallenge
             }
             else
             {
-                // First battle of a new day. The matching counter starts at 1, the other at 0, and
-                // the five-battle event is re-armed.
+                // First battle of a new day. The matching counter starts at 1, the other at 0, the
+                // claimed flag is cleared, and the five-battle event is re-armed.
                 dailyEventSent = 0;
+                PlayerPrefs.SetInt(DAILY_BATTLE_EVENT_KEY, 0);
                 lastBattleDate = DateTime.Today;
                 lastDailyBattles = playingWithFriends ? 0 : 1;
                 lastDailyFriendBattles = playingWithFriends ? 1 : 0;
+                dailyBattleRewardClaimed = false;
 
                 // Logged only when this new battle day is the stored first-play date.
                 if (lastBattleDate.Year == firstDate.Year && lastBattleDate.DayOfYear == firstDate.DayOfYear)

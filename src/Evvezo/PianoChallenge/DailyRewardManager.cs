@@ -95,11 +95,14 @@ public class DailyRewardManager
         var diamondsData = SingletonMono<GameManager>.Instance.GameConfigs.dailyrewardDiamonds;
         diamondsToday = 0;
         diamondsTomorrow = 0;
-        diamondsToday = diamondsData[dayIndex];
-        // On the last configured day there is no tomorrow entry, so tomorrow stays 0.
-        if (dayIndex + 1 < diamondsData.Count)
+        if (diamondsData != null)
         {
-            diamondsTomorrow = diamondsData[dayIndex + 1];
+            diamondsToday = diamondsData[dayIndex];
+            // On the last configured day there is no tomorrow entry, so tomorrow stays 0.
+            if (dayIndex + 1 < diamondsData.Count)
+            {
+                diamondsTomorrow = diamondsData[dayIndex + 1];
+            }
         }
 
         // Lives
