@@ -32,8 +32,7 @@ public class PopUpLevelUpScene : SSController {
         SongDataModel premiumSong = SongManager.Instance.OnLevelUp(levelUps[0]);
         SetSongListUnlock(levelUps[0], premiumSong);
         // The label shows levelUps[0], whose reward is shown above.
-        int level = levelUps[0];
-        lblLevel.text = level.ToString();
+        lblLevel.text = levelUps[0].ToString();
         // Drops the shown level so the list passed on at collect holds only the rest. For example,
         // [5, 6] shows 5 and passes [6].
         levelUps.RemoveAt(0);
@@ -41,7 +40,6 @@ public class PopUpLevelUpScene : SSController {
     }
 
     void SetSongListUnlock(int level, SongDataModel premiumSong) {
-        StoreDataModel model = GameManager.Instance.StoreData;
         List<SongDataModel> songs = GameManager.Instance.StoreData.GetSongDataModelByLevel(level);
         if ((songs == null || songs.Count == 0) && premiumSong == null) {
             lblLevelUnlock.gameObject.SetActive (false);

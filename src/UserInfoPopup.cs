@@ -52,7 +52,7 @@ public class UserInfoPopup : SSController {
 		{
 			// Progress within the current level. For example, EXPInTotal 1000, exp 1150 and
 			// expNeed 300 give 0.5 and "150/300".
-			float progress = (float)(exp - configUserLevelItem.EXPInTotal) / (float)(expNeed);
+			float progress = (float)(exp - configUserLevelItem.EXPInTotal) / expNeed;
 
 			progress = progress < 0 ? 0 : progress;
 

@@ -144,7 +144,7 @@ public class DailyRewardManager
         // A saved date in the future restarts the cycle at day 0 with a claim available.
         if (daysGone < 0)
         {
-            Development.Log(string.Format("[Daily discount] Hack detected. Congratulation ;). Enjoy your gift."));
+            Development.Log("[Daily discount] Hack detected. Congratulation ;). Enjoy your gift.");
             Reset();
             claimable = true;
             return;
@@ -296,7 +296,7 @@ public class DailyRewardManager
         }
         // Saved as "<now>_<storeID>_<0|1>". storeID is read back as the second '_'-separated
         // field.
-        var songStr = Convert.ToString(System.DateTime.Now) + "_" + discountSongToday.storeID + "_" + (!discountShownToday ? "0" : "1");
+        var songStr = Convert.ToString(DateTime.Now) + "_" + discountSongToday.storeID + "_" + (!discountShownToday ? "0" : "1");
         PlayerPrefs.SetString(DAILY_DISCOUNT_SONG, songStr);
         PlayerPrefs.Save();
     }
@@ -322,14 +322,12 @@ public class DailyRewardManager
         var lastTime = Convert.ToDateTime(songData[0]);
         var now = DateTime.Now;
         // A new day, by year and day-of-year, always picks a fresh song.
-        if (now.DayOfYear != lastTime.DayOfYear || DateTime.Now.Year != lastTime.Year)
+        if (now.DayOfYear != lastTime.DayOfYear || now.Year != lastTime.Year)
         {
             Development.Log("[Daily discount] A new day has come with another discount song");
             ResetDiscountSongToday();
             return;
         }
-        // store id
-        var storeId = songData[1];
         // Saves without a third field count as not shown.
         discountShownToday = songData.Length > 2 && int.Parse(songData[2]) > 0;
         if (SingletonMono<GameManager>.Instance.StoreData == null || SingletonMono<GameManager>.Instance.StoreData.listPremiumSongs == null)
