@@ -14,7 +14,7 @@ public class PopUpLevelUpScene : SSController {
     [SerializeField] UILabel lblLevelUnlock;
     [SerializeField] SongItemViewLite songItemView;
     [SerializeField] Transform grid;
-    bool onsetFinish = false;
+    bool onSetFinished = false;
     List<int> levelUps;
     int bonusDiamonds = 1;
 
@@ -36,7 +36,7 @@ public class PopUpLevelUpScene : SSController {
         // Drops the shown level so the list passed on at collect holds only the rest. For example,
         // [5, 6] shows 5 and passes [6].
         levelUps.RemoveAt(0);
-        onsetFinish = true;
+        onSetFinished = true;
     }
 
     void SetSongListUnlock(int level, SongDataModel premiumSong) {
@@ -68,7 +68,7 @@ public class PopUpLevelUpScene : SSController {
     public void OnClickCollect() {
         // Stays false when OnSet closed early on a null or empty list, so collect and back do
         // nothing then.
-        if (!onsetFinish) {
+        if (!onSetFinished) {
             return;
         }
         // Closes before reopening, so each queued level gets its own popup.

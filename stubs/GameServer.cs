@@ -36,7 +36,7 @@ public class AvNetworkManager : SingletonMono<AvNetworkManager>
 
     public AvRoom Room { get; set; } = new AvRoom();
 
-    public bool IsEnableProtobug() => enableProtobuf;
+    public bool IsEnableProtobuf() => enableProtobuf;
 
     public AvClient Client() => client;
 }

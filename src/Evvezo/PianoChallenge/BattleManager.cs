@@ -350,10 +350,10 @@ namespace Evvezo.PianoChallenge
         public void Leave()
         {
             // Disconnects only while a connection exists. It goes through the protobuf server or
-            // the client, depending on IsEnableProtobug.
+            // the client, depending on IsEnableProtobuf.
             if (SingletonMono<AvNetworkManager>.Instance.IsConnecting)
             {
-                if (SingletonMono<AvNetworkManager>.Instance.IsEnableProtobug())
+                if (SingletonMono<AvNetworkManager>.Instance.IsEnableProtobuf())
                 {
                     SingletonMono<ProtobufServerManager>.Instance.DisconnectToServer();
                 }

@@ -22,7 +22,7 @@ namespace Evvezo.PianoChallenge
             int diamondToday = DailyRewardManager.Instance.DiamondsToday;
             int liveToday = DailyRewardManager.Instance.LivesToday;
             int diamondTomorrow = DailyRewardManager.Instance.DiamondsTomorrow;
-            int liveTommorow = DailyRewardManager.Instance.LivesTomorrow;
+            int liveTomorrow = DailyRewardManager.Instance.LivesTomorrow;
 
             diamondsTodayText.text = "+" + diamondToday;
             // Today's lives label hides at zero or less, while the diamonds label always shows, as
@@ -39,10 +39,10 @@ namespace Evvezo.PianoChallenge
             if (diamondTomorrow > 0)
             {
                 diamondsTomorrowText.text = "+" + diamondTomorrow;
-                livesTomorrowText.gameObject.SetActive(liveTommorow > 0);
-                if (liveTommorow > 0)
+                livesTomorrowText.gameObject.SetActive(liveTomorrow > 0);
+                if (liveTomorrow > 0)
                 {
-                    livesTomorrowText.text = "+" + liveTommorow;
+                    livesTomorrowText.text = "+" + liveTomorrow;
                 }
             }
         }
