@@ -331,8 +331,11 @@ namespace Evvezo.PianoChallenge
             {
                 SingletonMono<SceneManager>.Instance.OpenScene(ProjectConstants.Scenes.HomeUI, GroupHomeSceneType.BattleHome);
                 if(result_code == -130) {
+#if UNITY_IOS
                     string urlStr = "https://itunes.apple.com/app/id0000000000";
-                    urlStr = "https://play.google.com/store/apps/details?id=com.example.game";
+#else
+                    string urlStr = "https://play.google.com/store/apps/details?id=com.example.game";
+#endif
                     Application.OpenURL(urlStr);
                 }
             }));
